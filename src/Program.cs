@@ -24,8 +24,7 @@ namespace RF1LicenseKeyTool
                 // "/installer:640,480".
                 if (arg1.StartsWith("/installer:", StringComparison.Ordinal))
                 {
-                    string params1 = arg1.Substring("/installer:".Length);
-                    string[] split = params1.Split(',');
+                    string[] split = arg1.Substring("/installer:".Length).Split(',');
                     if (split.Length == 2)
                     {
                         installerMode = true;
